@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
+using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
 using Winform_Spread7_2_DemoShow;
 using Xunit;
@@ -82,5 +84,25 @@ public class MenuTests
         Assert.Equal((1, 1), Span(Sheet, 3, 1));
         Assert.Equal((1, 1), Span(Sheet, 0, 0));
         Assert.Equal((2, 2), Span(Sheet, 7, 3));
+    }
+
+    [Fact]
+    public void CellTypeItemsSetTheActiveCellsTypeAloneAndTheParentItemNothing()
+    {
+        foreach (var (item, row, column) in new[] { ("数字类型", 2, 1), ("日期类型", 8, 1), ("文本类型", 1, 0), ("单选框类型", 9, 1), ("货币类型", 7, 3), ("单元格类型", 5, 2) })
+        {
+            Sheet.ActiveRowIndex = row;
+            Sheet.ActiveColumnIndex = column;
+            form.Choose(item);
+        }
+
+        var number = Assert.IsType<NumberCellType>(Sheet.Cells[2, 1].CellType);
+        Assert.Equal((0, 1.0, 9999.0, false), (number.DecimalPlaces, number.MinimumValue, number.MaximumValue, number.ShowSeparator));
+        Assert.Equal(DateTimeFormat.ShortDate, Assert.IsType<DateTimeCellType>(Sheet.Cells[8, 1].CellType).DateTimeFormat);
+        Assert.Equal(100, Assert.IsType<TextCellType>(Sheet.Cells[1, 0].CellType).MaxLength);
+        Assert.False(Assert.IsType<CheckBoxCellType>(Sheet.Cells[9, 1].CellType).ThreeState);
+        var currency = Assert.IsType<CurrencyCellType>(Sheet.Cells[7, 3].CellType);
+        Assert.Equal((LeadingZero.Yes, true, true), (currency.LeadingZero, currency.NegativeRed, currency.FixedPoint));
+        Assert.Equal(5, Enumerable.Range(0, 10).SelectMany(r => Enumerable.Range(0, 5).Select(c => Sheet.Cells[r, c].CellType)).Count(type => type != null));
     }
 }
