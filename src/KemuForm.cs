@@ -141,8 +141,8 @@ namespace Winform_Spread7_2_DemoShow
                         info.PdfWriteTo = PdfWriteTo.File;
                         info.PdfFileName = fileName;
 
-                        this.fpSpread1.Sheets[0].PrintInfo = info;
-                        this.fpSpread1.PrintSheet(0);
+                        this.fpSpread1.ActiveSheet.PrintInfo = info;
+                        this.fpSpread1.PrintSheet(this.fpSpread1.ActiveSheetIndex);
 
                         OpenFileByProcess(fileName);
                         break;

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using FarPoint.Win.Spread;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using PdfSharpCore.Pdf.IO;
@@ -71,13 +72,22 @@ public class ExportTests
     }
 
     [Fact]
-    public void PdfExportWritesTheSheetOnAPageInTheChineseFont()
+    public void PdfExportWritesTheActiveSheetInTheChineseFont()
     {
         string path = name + ".pdf";
         Export("导出PDF文件", path);
 
         Assert.Equal(1, PdfReader.Open(path, PdfDocumentOpenMode.Import).PageCount);
         Assert.Contains("SungtiL", Encoding.ASCII.GetString(File.ReadAllBytes(path)));
+
+        var second = new SheetView { RowCount = 60 };
+        second.Cells[0, 0].Value = "第二页";
+        second.Cells[59, 0].Value = 59;
+        form.Grid().Sheets.Add(second);
+        form.Grid().ActiveSheetIndex = 1;
+        Export("导出PDF文件", path += ".pdf");
+
+        Assert.Equal(2, PdfReader.Open(path, PdfDocumentOpenMode.Import).PageCount);
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace FarPoint.Win.Spread
         const int ColumnWidth = 80, RowHeight = 22, RowHeaderWidth = 40;
         static readonly StringFormat CellFormat = new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center };
         static readonly StringFormat HeaderFormat = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-        int anchorRow, anchorColumn;
+        int anchorRow, anchorColumn, activeSheetIndex;
 
         public FpSpread()
         {
@@ -27,7 +27,9 @@ namespace FarPoint.Win.Spread
 
         public SheetViewCollection Sheets { get; }
 
-        public SheetView ActiveSheet => Sheets[0];
+        public int ActiveSheetIndex { get { return activeSheetIndex; } set { activeSheetIndex = value; Invalidate(); } }
+
+        public SheetView ActiveSheet => Sheets[ActiveSheetIndex];
 
         public void BeginInit() { }
 
