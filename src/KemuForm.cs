@@ -209,11 +209,11 @@ namespace Winform_Spread7_2_DemoShow
         /// <param name="menuText"></param>
         private void SetCellType(string menuText)
         {
-            BaseCellType ctNumber = null;
+            BaseCellType cellType = null;
             switch (menuText)
             {
                 // The parent entry also raises a click when its submenu is opened; this case
-                // leaves ctNumber null so nothing changes.
+                // leaves cellType null so nothing changes.
                 case "单元格类型":
                     break;
                 case "数字类型":
@@ -224,39 +224,39 @@ namespace Winform_Spread7_2_DemoShow
                     numberCellType.MinimumValue = 1;
                     numberCellType.MaximumValue = 9999;
                     numberCellType.ShowSeparator = false;
-                    ctNumber = numberCellType;
+                    cellType = numberCellType;
                     break;
                 case "日期类型":
 
                     DateTimeCellType dateTimeCellType = new DateTimeCellType();
                     dateTimeCellType.DateTimeFormat = DateTimeFormat.ShortDate;
-                    ctNumber = dateTimeCellType;
+                    cellType = dateTimeCellType;
                     break;
                 case "文本类型":
                     TextCellType textCellType = new TextCellType();
                     textCellType.MaxLength = 100;
-                    ctNumber = textCellType;
+                    cellType = textCellType;
                     break;
                 case "单选框类型":
                     CheckBoxCellType checkBoxCellType = new CheckBoxCellType();
                     checkBoxCellType.ThreeState = false;
-                    ctNumber = checkBoxCellType;
+                    cellType = checkBoxCellType;
                     break;
                 case "货币类型":
                     CurrencyCellType currencyCellType = new CurrencyCellType();
                     currencyCellType.LeadingZero = LeadingZero.Yes;
                     currencyCellType.NegativeRed = true;
                     currencyCellType.FixedPoint = true;
-                    ctNumber = currencyCellType;
+                    cellType = currencyCellType;
                     break;
                 default:
                     break;
 
             }
             // Only the active cell gets the new type, not the whole selection.
-            if (ctNumber != null)
+            if (cellType != null)
             {
-                fpSpread1.ActiveSheet.ActiveCell.CellType = ctNumber;
+                fpSpread1.ActiveSheet.ActiveCell.CellType = cellType;
             }
         }
 
