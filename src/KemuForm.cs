@@ -108,7 +108,6 @@ namespace Winform_Spread7_2_DemoShow
                     #region  Copy  SelectAll
                 case "复制":
                     object val = fpSpread1.ActiveSheet.ActiveCell.Value;
-                    object o = fpSpread1.ActiveSheet.GetSelection(0);
 
                     // Only a non-null value goes to the clipboard; an empty active cell leaves the
                     // clipboard as it was.

@@ -59,8 +59,6 @@ namespace FarPoint.Win.Spread
 
         public CellRange[] GetSelections() => Selections.ToArray();
 
-        public CellRange GetSelection(int index) => index < Selections.Count ? Selections[index] : null;
-
         public void AddSpanCell(int row, int column, int rowCount, int columnCount)
         {
             Cells[row, column].RowSpan = rowCount;
